@@ -40,7 +40,7 @@ public class SkillCardController : MonoBehaviour
 		if (GameManager.levelUpgradeUnit[3] > 0)
 		{
 			listheroes = DataController.GetHeroesByLevelID(3004, GameManager.levelUpgradeUnit[3]);
-			damageLight = (int)((float)listheroes.attack * tang[GameManager.levelStarsUnit[1]]) * 3 / 2 + 1200;
+			damageLight = (int)((float)listheroes.attack * tang[GameManager.levelStarsUnit[3]]) * 3 / 2 + 1200;
 		}
 		GamePlay = GameObject.FindGameObjectWithTag("Scripts");
 		InstanceUnit = GamePlay.GetComponent<GamePlayController>().PointInstanceUnit;

@@ -192,12 +192,11 @@ public class UnitController : MonoBehaviour
     }
     /// <summary>
     /// Spine event handler. Damage happens only on the event named "attack" and uses the hit from
-    /// the latest Update. Types listed in the first condition are caught there before any later
-    /// branch.
+    /// the latest Update.
     /// </summary>
     void ActiveSkill(Spine.AnimationState state, int trackIndex, Spine.Event e)
     {
-        if (typeOfUnit == 0 || typeOfUnit == 2 || typeOfUnit==4 || ( typeOfUnit >= 5 && typeOfUnit< 9)|| (typeOfUnit >= 13 && typeOfUnit < 17)|| typeOfUnit== 22|| typeOfUnit == 26 || typeOfUnit == 27|| typeOfUnit == 28) 
+        if (typeOfUnit == 0 || typeOfUnit == 2 || typeOfUnit==4 || ( typeOfUnit >= 5 && typeOfUnit< 9)|| (typeOfUnit >= 13 && typeOfUnit < 17)|| typeOfUnit == 23 || typeOfUnit == 27|| typeOfUnit == 28) 
         {
             if (hit.collider != null && e.ToString() == "attack")
             {
