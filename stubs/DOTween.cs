@@ -46,7 +46,8 @@ namespace DG.Tweening
                 return true;
             }
             apply(loopType == LoopType.Yoyo && loops % 2 == 0 ? 0f : 1f);
-            onComplete?.Invoke();
+            try { onComplete?.Invoke(); }
+            catch (Exception e) { Engine.LogException(e); }
             return false;
         }
     }
