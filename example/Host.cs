@@ -42,8 +42,7 @@ public static class Host
             Console.WriteLine("click " + name + ": nothing takes it");
             return false;
         }
-        if (handler.withArgument) handler.target.SendMessage(handler.method, handler.argument);
-        else handler.target.SendMessage(handler.method);
+        handler.target.SendMessage(handler.method, handler.withArgument ? (object)handler.argument : null);
         Engine.Frame();
         return true;
     }

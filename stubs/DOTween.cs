@@ -10,7 +10,7 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public enum Ease { Linear }
     public enum LoopType { Restart, Yoyo }
-    public enum PathType { Linear, CatmullRom }
+    public enum PathType { CatmullRom }
     public enum PathMode { Ignore, Full3D, TopDown2D }
 
     public class Tweener
@@ -104,7 +104,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Moves through the start and each waypoint in turn, along straight segments.</summary>
-        public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10)
+        public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution = 10)
         {
             Vector3[] points = new[] { t.position }.Concat(path).ToArray();
             float[] lengths = new float[points.Length];

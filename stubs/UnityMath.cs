@@ -25,8 +25,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -84,9 +82,7 @@ namespace UnityEngine
         public const float Rad2Deg = 57.29578f;
         public const float Deg2Rad = 0.017453292f;
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Sin(float f) { return (float)Math.Sin(f); }
         public static int Min(int a, int b) { return Math.Min(a, b); }
-        public static float Clamp01(float v) { return Math.Clamp(v, 0f, 1f); }
     }
 
     public struct Rect

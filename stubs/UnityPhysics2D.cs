@@ -46,8 +46,8 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
-        public void AddForce(Vector2 force) { velocity = velocity + force * (0.02f / mass); }
+        /// <summary>One fixed step (0.02 s) of the force, on a mass of 1.</summary>
+        public void AddForce(Vector2 force) { velocity = velocity + force * 0.02f; }
     }
 
     public struct RaycastHit2D
