@@ -37,7 +37,7 @@ public static class Host
         GameObject button = GameObject.Find(name);
         Collider collider = button == null ? null : button.GetComponent<Collider>();
         ClickHandler handler = button == null ? null : button.GetComponent<ClickHandler>();
-        if (collider == null || !collider.enabled || handler == null || Covered(button.transform))
+        if (collider == null || !collider.enabled || handler == null || Covered(button))
         {
             Console.WriteLine("click " + name + ": nothing takes it");
             return false;
@@ -47,13 +47,16 @@ public static class Host
         return true;
     }
 
-    static bool Covered(Transform t)
+    /// <summary>A shown cover (a Collider with no handler) lies over what was made before it under its parent.</summary>
+    static bool Covered(GameObject button)
     {
-        foreach (Transform child in Enumerable.Range(0, t.childCount).Select(t.GetChild))
-        {
-            Collider c = child.GetComponent<Collider>();
-            if (child.gameObject.activeSelf && (c != null && c.enabled || Covered(child))) return true;
-        }
+        return Engine.All.SkipWhile(o => o != button).Any(o => o.activeInHierarchy && o.GetComponent<ClickHandler>() == null
+            && o.GetComponent<Collider>() is Collider c && c.enabled && Under(button.transform, o.transform.parent));
+    }
+
+    static bool Under(Transform t, Transform ancestor)
+    {
+        for (; t != null; t = t.parent) if (t == ancestor) return true;
         return false;
     }
 

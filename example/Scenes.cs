@@ -41,7 +41,7 @@ public static class Scenes
         return go;
     }
 
-    /// <summary>A cover: a child with a Collider, which keeps clicks from its parent while active.</summary>
+    /// <summary>A cover: a Collider with no handler, which keeps clicks, while active, from its parent and what was made before it there.</summary>
     static GameObject Cover(string name, GameObject parent, bool active = true)
     {
         GameObject go = Make(name, parent, 0, 0, active);
@@ -338,7 +338,7 @@ public static class Scenes
 
         Button("PauseButton", root, root, "OnclickPause", null, 7.5f, 4);
         game.SystemPause = Make("PausePanel", root, 0, 0, false);
-        game.Bg_che = Make("PauseCover", root, 0, 0, false);
+        game.Bg_che = Cover("PauseCover", root, false);
         Add<SystemPause>(game.SystemPause).Bg_che = game.Bg_che;
         Button("Continue", game.SystemPause, game.SystemPause, "OnclickContinue", null, 0, 0.5f);
         Button("Menu", game.SystemPause, game.SystemPause, "OnclickMenu", null, 0, -0.5f);

@@ -299,10 +299,12 @@ public class JobTests : GameTest
     public void J9_PauseStopsTimeUntilContinue()
     {
         GameManager.Tutorial = 3;
-        ToBattle(false, 0);
-        Wait(1f);
+        ToBattle(false, 0, -1, 5);
+        Wait(2f);
         Click("PauseButton");
         Assert.True(Active("PausePanel") && Active("PauseCover"));
+        Assert.False(Host.Click("Card5") || Host.Click("PauseButton"));
+        Assert.Empty(GameManager.AllUnit);
         Assert.Equal(0f, Time.timeScale);
         int energy = GameManager.energy;
         Wait(2f);
