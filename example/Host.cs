@@ -43,8 +43,16 @@ public static class Host
             return false;
         }
         handler.target.SendMessage(handler.method, handler.withArgument ? (object)handler.argument : null);
-        Engine.Frame();
+        Frame();
         return true;
+    }
+
+    /// <summary>A frame; where it loads a scene, the new scene's first frame too, as Unity shows no scene before it.</summary>
+    static void Frame()
+    {
+        bool loading = Engine.LoadPending;
+        Engine.Frame();
+        if (loading) Engine.Frame();
     }
 
     /// <summary>A shown cover (a Collider with no handler) lies over what was made before it under its parent.</summary>
@@ -68,7 +76,7 @@ public static class Host
         {
             case "wait": Wait(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
             case "click": Click(w[1]); break;
-            case "scene": SceneManager.LoadScene(w[1]); Engine.Frame(); break;
+            case "scene": SceneManager.LoadScene(w[1]); Frame(); break;
             case "set": Set(w[1], w.Length > 3 ? w[2] : null, w[w.Length - 1]); break;
             case "get": Console.WriteLine(w[1] + (w.Length > 2 ? "[" + w[2] + "]" : "") + " = " + Get(w[1], w.Length > 2 ? w[2] : null)); break;
             case "show": Console.Write(Show()); break;

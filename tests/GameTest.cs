@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -49,14 +50,14 @@ public abstract class GameTest : IDisposable
     protected void ToMap()
     {
         Host.Run("scene SelectMap");
-        Engine.Frame();
     }
 
     /// <summary>Opens the battle with these loadout units; spawnEnemies false leaves enemies to the test.</summary>
     protected void ToBattle(bool spawnEnemies, params int[] loadout)
     {
         for (int i = 0; i < loadout.Length; i++) GameManager.UnitSelect[i] = loadout[i];
-        Host.Run("scene GamePlay");
+        SceneManager.LoadScene("GamePlay");
+        Engine.Frame();
         game = Get<GamePlayController>("GamePlay");
         if (!spawnEnemies) game.timeSpawnEnemy = 1000f;
         Engine.Frame();
