@@ -117,7 +117,8 @@ public static class Host
             if (o.GetComponent<UILabel>() is UILabel l) sb.Append(" text=").Append(l.text);
             if (o.GetComponent<tk2dTextMesh>() is tk2dTextMesh m) sb.Append(" text=").Append(m.text);
             if (o.GetComponent<UISprite>() is UISprite s) sb.Append(" sprite=").Append(s.spriteName).Append(" fill=").Append(s.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
-            if (o.GetComponent<tk2dClippedSprite>() is tk2dClippedSprite c) sb.Append(" clip=").Append(c.ClipRect.x.ToString("0.00", CultureInfo.InvariantCulture));
+            if (o.GetComponent<tk2dSprite>() is tk2dSprite t) sb.Append(string.Format(CultureInfo.InvariantCulture, " scale=({0:0.00}, {1:0.00})", t.scale.x, t.scale.y));
+            if (o.GetComponent<tk2dClippedSprite>() is tk2dClippedSprite c) sb.Append(string.Format(CultureInfo.InvariantCulture, " clip=({0:0.00}, {1:0.00})", c.ClipRect.x, c.ClipRect.y));
             if (o.GetComponent<tk2dSlicedSprite>() is tk2dSlicedSprite d) sb.Append(" width=").Append(d.dimensions.x.ToString("0.0", CultureInfo.InvariantCulture));
             sb.AppendLine();
         }
