@@ -394,6 +394,7 @@ public class EnemyController : MonoBehaviour
             GetComponent<SkeletonAnimation>().timeScale = 0.8f;
             speed = currentSpeed * 0.6f;
             StopCoroutine(coroutine);
+            coroutine = EndEff();
             StartCoroutine(coroutine);
         }
     }

@@ -129,6 +129,14 @@ public class BattleRuleTests : GameTest
         Assert.Equal(0f, far.GetComponent<SkeletonAnimation>().skeleton.g);
         Wait(0.6f);
         Assert.Equal(45f + 95, Lost(far), 2);
+
+        Wait(1.5f);
+        Assert.Equal(1f, near.GetComponent<SkeletonAnimation>().timeScale);
+        Object.Instantiate(game.HeroesBase[4].GetComponent<HeroShootController>().Bow, near.transform.position, Quaternion.identity).GetComponent<ProjectileController>().damage = 50;
+        Engine.Frame();
+        Assert.Equal(0.8f, near.GetComponent<SkeletonAnimation>().timeScale);
+        Wait(2.1f);
+        Assert.Equal(1f, near.GetComponent<SkeletonAnimation>().timeScale);
     }
 
     [Fact]
