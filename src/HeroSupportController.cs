@@ -284,15 +284,21 @@ public class HeroSupportController : MonoBehaviour
 
 	private void FinishRoad()
 	{
-		target.GetComponent<UnitController>().damageIncrease = damageofhero;
-		target.GetComponent<UnitController>().BuffHealthSingle();
+		if (target != null)
+		{
+			target.GetComponent<UnitController>().damageIncrease = damageofhero;
+			target.GetComponent<UnitController>().BuffHealthSingle();
+		}
 		Object.Destroy(arr4);
 	}
 
 	private void FinishRoad2()
 	{
-		target.GetComponent<UnitController>().damageIncrease = damageofhero;
-		target.GetComponent<UnitController>().BuffDamageSingle();
+		if (target != null)
+		{
+			target.GetComponent<UnitController>().damageIncrease = damageofhero;
+			target.GetComponent<UnitController>().BuffDamageSingle();
+		}
 		Object.Destroy(arr4);
 	}
 

@@ -314,5 +314,12 @@ public class BattleRuleTests : GameTest
         Wait(3.6f);
         Assert.True(first.isIncrease);
         Assert.False(second.isIncrease);
+
+        for (int i = 0; i < 250 && Count("SupportShot(Clone)") == 0; i++) Engine.Frame();
+        second.damageIncrease = 20;
+        second.BuffDamageSingle();
+        Output();
+        Wait(0.5f);
+        Assert.DoesNotContain("Exception", Output());
     }
 }
