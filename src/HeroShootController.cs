@@ -326,14 +326,20 @@ public class HeroShootController : MonoBehaviour
     }
     void FinishRoad()
     {
-        target.GetComponent<UnitController>().damageIncrease = damageofhero;
-        target.GetComponent<UnitController>().BuffHealthSingle();
+        if (target != null)
+        {
+            target.GetComponent<UnitController>().damageIncrease = damageofhero;
+            target.GetComponent<UnitController>().BuffHealthSingle();
+        }
         Destroy(arr4);
     }
     void FinishRoad2()
     {
-        target.GetComponent<UnitController>().damageIncrease = damageofhero;
-        target.GetComponent<UnitController>().BuffDamageSingle();
+        if (target != null)
+        {
+            target.GetComponent<UnitController>().damageIncrease = damageofhero;
+            target.GetComponent<UnitController>().BuffDamageSingle();
+        }
         Destroy(arr4);
     }
     private void AnimationComplete(Spine.AnimationState state, int trackIndex, int count)
