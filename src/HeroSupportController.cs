@@ -198,6 +198,7 @@ public class HeroSupportController : MonoBehaviour
 				}
 				break;
 			case 1:
+				if (GameManager.AllEnemy.Count == 0) break;
 				AudioController.Instance.SoundAttackBow();
 				GameObject gameObject = (GameObject)Object.Instantiate(Bow, attack.position, Quaternion.identity);
 				posAttack1[1] = GameManager.AllEnemy[0].transform.position - new Vector3(0.1f, 0f, 0f);
