@@ -190,6 +190,7 @@ public class HeroShootController : MonoBehaviour
             switch (typeOfHero)
             {
                 case 0: //Archer
+                    if (hit.collider == null) break;
                     AudioController.Instance.SoundAttackBow();
                     GameObject arr = Instantiate(Bow, attack.position, Quaternion.identity) as GameObject;
                     posAttack[1] = hit.collider.gameObject.transform.position - new Vector3(0.1f, 0, 0);
@@ -211,6 +212,7 @@ public class HeroShootController : MonoBehaviour
                     arr.GetComponent<ProjectileController>().damage = damageofhero;
                     break;
                 case 1: //Archer2
+                    if (GameManager.AllEnemy.Count == 0) break;
                     AudioController.Instance.SoundAttackBow();
                     GameObject arr1 = Instantiate(Bow, attack.position, Quaternion.identity) as GameObject;
                     posAttack1[1] = GameManager.AllEnemy[0].transform.position - new Vector3(0.1f, 0, 0);
@@ -304,6 +306,7 @@ public class HeroShootController : MonoBehaviour
                     }
                     break;
                 case 4:
+                    if (hit.collider == null) break;
                     AudioController.Instance.SoundAttackCross();
                     var dir = hit.collider.gameObject.transform.position - transform.position;
                     var angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg - 90;
@@ -313,6 +316,7 @@ public class HeroShootController : MonoBehaviour
                     arr6.GetComponent<ProjectileController>().damage = damageofhero;
                     break;
                 case 5: //gun2
+                    if (hit.collider == null) break;
                     AudioController.Instance.SoundAttackGunHero();
                     var dir2 = hit.collider.gameObject.transform.position - transform.position;
                     var angle2 = Mathf.Atan2(dir2.y, dir2.x) * Mathf.Rad2Deg - 90;
