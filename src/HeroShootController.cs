@@ -232,7 +232,7 @@ public class HeroShootController : MonoBehaviour
                     posAttack1[0] = new Vector3((posAttack1[1].x + transform.position.x) / 2, transform.position.y + _Dis, 0f);
                     arr1.transform.DOPath(posAttack1, 8f, PathType.CatmullRom, PathMode.Ignore, 10).SetLookAt(0.01f).SetEase(Ease.Linear).SetSpeedBased(true);
                     arr1.GetComponent<ProjectileController>().damage = damageofhero;
-                    if (GameManager.AllEnemy.Count > 2)
+                    if (GameManager.AllEnemy.Count > 1)
                     {
                         GameObject arr2 = Instantiate(Bow, attack.position, Quaternion.identity) as GameObject;
                         posAttack2[1] = GameManager.AllEnemy[1].transform.position + new Vector3(0.1f, 0, 0);
@@ -253,7 +253,7 @@ public class HeroShootController : MonoBehaviour
                         arr2.transform.DOPath(posAttack2, 8f, PathType.CatmullRom, PathMode.Ignore, 10).SetLookAt(0.01f).SetEase(Ease.Linear).SetSpeedBased(true);
                         arr2.GetComponent<ProjectileController>().damage = damageofhero;
                     }
-                    if (GameManager.AllEnemy.Count > 3)
+                    if (GameManager.AllEnemy.Count > 2)
                     {
                         GameObject arr3 = Instantiate(Bow, attack.position, Quaternion.identity) as GameObject;
                         posAttack3[1] = GameManager.AllEnemy[2].transform.position + new Vector3(0.2f, 0, 0);

@@ -219,7 +219,7 @@ public class HeroSupportController : MonoBehaviour
 				gameObject.transform.DOPath(posAttack1, 8f, PathType.CatmullRom, PathMode.TopDown2D).SetSpeedBased(true).SetEase(Ease.Linear)
 					.SetLookAt(0.01f);
 				gameObject.GetComponent<ProjectileController>().damage = damageofhero;
-				if (GameManager.AllEnemy.Count > 2)
+				if (GameManager.AllEnemy.Count > 1)
 				{
 					GameObject gameObject2 = (GameObject)Object.Instantiate(Bow, attack.position, Quaternion.identity);
 					posAttack2[1] = GameManager.AllEnemy[1].transform.position + new Vector3(0.1f, 0f, 0f);
@@ -241,7 +241,7 @@ public class HeroSupportController : MonoBehaviour
 						.SetLookAt(0.01f);
 					gameObject2.GetComponent<ProjectileController>().damage = damageofhero;
 				}
-				if (GameManager.AllEnemy.Count > 3)
+				if (GameManager.AllEnemy.Count > 2)
 				{
 					GameObject gameObject3 = (GameObject)Object.Instantiate(Bow, attack.position, Quaternion.identity);
 					posAttack3[1] = GameManager.AllEnemy[2].transform.position + new Vector3(0.2f, 0f, 0f);

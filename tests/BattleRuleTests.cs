@@ -276,8 +276,8 @@ public class BattleRuleTests : GameTest
     }
 
     [Theory]
-    [InlineData(2, 1)]
-    [InlineData(3, 2)]
+    [InlineData(2, 2)]
+    [InlineData(3, 3)]
     [InlineData(4, 3)]
     public void SecondArcherShootsUpToThreeEnemies(int enemies, int arrows)
     {
