@@ -346,7 +346,7 @@ public class UnitController : MonoBehaviour
     /// </summary>
     public void get_hitEnemy(int damage)
     {
-        if (damage - (int)armor* heso >= damage / 5)
+        if (damage - (int)armor* heso >= damage / (5*heso))
         {
             healthDes = damage - (int)armor*heso;
         }
