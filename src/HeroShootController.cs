@@ -311,7 +311,7 @@ public class HeroShootController : MonoBehaviour
                     var dir = hit.collider.gameObject.transform.position - transform.position;
                     var angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg - 90;
                     var directionShake1 = Quaternion.AngleAxis(angle, Vector3.forward) * new Vector3(0f, 1f, 1f);
-                    GameObject arr6 = Instantiate(Bow, attack.position, Quaternion.Euler(directionShake1)) as GameObject;
+                    GameObject arr6 = Instantiate(Bow, attack.position, Quaternion.AngleAxis(angle, Vector3.forward)) as GameObject;
                     arr6.GetComponent<Rigidbody2D>().AddForce(directionShake1 * 500);
                     arr6.GetComponent<ProjectileController>().damage = damageofhero;
                     break;
@@ -321,7 +321,7 @@ public class HeroShootController : MonoBehaviour
                     var dir2 = hit.collider.gameObject.transform.position - transform.position;
                     var angle2 = Mathf.Atan2(dir2.y, dir2.x) * Mathf.Rad2Deg - 90;
                     var directionShake2 = Quaternion.AngleAxis(angle2, Vector3.forward) * new Vector3(0f, 1f, 1f);
-                    GameObject arr7 = Instantiate(Bow, attack.position, Quaternion.Euler(directionShake2)) as GameObject;
+                    GameObject arr7 = Instantiate(Bow, attack.position, Quaternion.AngleAxis(angle2, Vector3.forward)) as GameObject;
                     arr7.GetComponent<Rigidbody2D>().AddForce(directionShake2 * 500);
                     arr7.GetComponent<ProjectileController>().damage = damageofhero;
                     break;

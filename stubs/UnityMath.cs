@@ -55,7 +55,6 @@ namespace UnityEngine
         {
             return AngleAxis(y, new Vector3(0, 1, 0)) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, Vector3.forward);
         }
-        public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
         public static Quaternion LookRotation(Vector3 forward)
         {
             float yaw = (float)Math.Atan2(forward.x, forward.z) * Mathf.Rad2Deg;
