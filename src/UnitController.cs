@@ -100,12 +100,12 @@ public class UnitController : MonoBehaviour
         infoCharac = DataController.GetCharacterByLevelID(idDataCharacter, GameManager.levelUpgradeUnit[typeOfUnit]);
         // Example: speed 150 becomes 1.5 units per second, and attackRange 100 becomes a cast
         // length of 1.2.
-        speed = (float)infoCharac.speed * 0.01f;
-        distanceAttack = (float)infoCharac.attackRange * 0.012f;
-        healthMaxUnit = (float)infoCharac.hp * IncreaseStar[GameManager.levelStarsUnit[typeOfUnit]];
+        speed = infoCharac.speed * 0.01f;
+        distanceAttack = infoCharac.attackRange * 0.012f;
+        healthMaxUnit = infoCharac.hp * IncreaseStar[GameManager.levelStarsUnit[typeOfUnit]];
         damageofUnit = (int)(infoCharac.attack * IncreaseStar[GameManager.levelStarsUnit[typeOfUnit]]);
         armor = (int)(infoCharac.armor * IncreaseStar[GameManager.levelStarsUnit[typeOfUnit]]);
-        attackInterval = (float)infoCharac.attackInterval;
+        attackInterval = infoCharac.attackInterval;
 
         // From here on healthMaxUnit is the value that hits reduce. currentHealth stays fixed as
         // the full-health reference for the bar and the heal cap.
@@ -117,8 +117,8 @@ public class UnitController : MonoBehaviour
     void GetDataHeroes()
     {
         infoHeroes = DataController.GetHeroesByLevelID(idDataCharacter, GameManager.levelUpgradeUnit[typeOfUnit]);
-        speed = (float)infoHeroes.speed * 0.01f;
-        distanceAttack = (float)infoHeroes.attackRange * 0.012f;
+        speed = infoHeroes.speed * 0.01f;
+        distanceAttack = infoHeroes.attackRange * 0.012f;
         healthMaxUnit = infoHeroes.hp * IncreaseStar[GameManager.levelStarsUnit[typeOfUnit]];
         damageofUnit = (int)(infoHeroes.attack * IncreaseStar[GameManager.levelStarsUnit[typeOfUnit]]);
         armor = (int)(infoHeroes.armor * IncreaseStar[GameManager.levelStarsUnit[typeOfUnit]]);
@@ -138,9 +138,9 @@ public class UnitController : MonoBehaviour
             // These types use a box 3 units tall, so targets above or below the attack point are
             // found. All other types use a thin ray.
             if (typeOfUnit == 1 || typeOfUnit == 3 || (typeOfUnit >= 9 && typeOfUnit <13) || (typeOfUnit >= 17 && typeOfUnit <21) || typeOfUnit ==24||( typeOfUnit >=29 && typeOfUnit < 32))
-                hit = Physics2D.BoxCast(attack.position, new Vector2(0.1f, 3f), 0, Vector2.right, (float)distanceAttack, mask);
-            else hit = Physics2D.Raycast(attack.position, Vector2.right, (float)distanceAttack, mask);
-            Debug.DrawRay(attack.position, Vector2.zero + new Vector2((float)distanceAttack, 0f), Color.blue);
+                hit = Physics2D.BoxCast(attack.position, new Vector2(0.1f, 3f), 0, Vector2.right, distanceAttack, mask);
+            else hit = Physics2D.Raycast(attack.position, Vector2.right, distanceAttack, mask);
+            Debug.DrawRay(attack.position, Vector2.zero + new Vector2(distanceAttack, 0f), Color.blue);
             // The unit walks only while nothing is in range and no attack is under way.
             // isAttacking stays true until the attack animation completes, so the unit never moves
             // mid-attack.
@@ -150,7 +150,7 @@ public class UnitController : MonoBehaviour
                 {
                     skeletonUnit.state.SetAnimation(0, nameAnimation[0], true);
                 }
-                this.transform.Translate(Vector2.right * (float)speed * Time.deltaTime);
+                this.transform.Translate(Vector2.right * speed * Time.deltaTime);
             }
             else if (hit.collider != null && hit.collider.gameObject.tag == "End")
             {
@@ -221,7 +221,7 @@ public class UnitController : MonoBehaviour
                 // The arrow path goes through an apex halfway to the target and 2 units above the
                 // unit. Example: unit at x 0 and target at x 4 give an apex at x 2. SetSpeedBased
                 // makes 6 a speed, not a duration.
-                GameObject bullet = Instantiate(bulletbow, PointAttack.position, Quaternion.Euler(0, 0, 55)) as GameObject;
+                GameObject bullet = Instantiate(bulletbow, PointAttack.position, Quaternion.Euler(0, 0, 55));
                 bullet.GetComponent<ProjectileController>().target = hit.collider.gameObject;
                 bullet.GetComponent<ProjectileController>().damage = damageofUnit;
                 Vector3[] pathbow = new[]
@@ -240,7 +240,7 @@ public class UnitController : MonoBehaviour
            if (hit.collider != null && e.ToString() == "attack")
             {
                 AudioController.Instance.SoundAttackMagic();
-                GameObject bullet = Instantiate(bulletMage, PointAttack.position, Quaternion.identity) as GameObject;
+                GameObject bullet = Instantiate(bulletMage, PointAttack.position, Quaternion.identity);
                 // The aim point is offset 0.2 left and 0.2 up from the target. The 90 degree
                 // offset aligns the angle with the upward base vector (0,1,1) before the force of
                 // 300 is applied.
@@ -256,7 +256,7 @@ public class UnitController : MonoBehaviour
             if (hit.collider != null && e.ToString() == "attack")
             {
                 AudioController.Instance.SoundAttackGun();
-                GameObject bullet = Instantiate(bulletGunner, PointAttack.position, Quaternion.identity) as GameObject;
+                GameObject bullet = Instantiate(bulletGunner, PointAttack.position, Quaternion.identity);
                 bullet.GetComponent<ProjectileController>().damage = damageofUnit;
                 bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 200);
             }
@@ -265,7 +265,7 @@ public class UnitController : MonoBehaviour
         {
             if (hit.collider != null && e.ToString() == "attack")
             {
-                GameObject bullet = Instantiate(bulletBoom, PointAttack.position, Quaternion.identity) as GameObject;
+                GameObject bullet = Instantiate(bulletBoom, PointAttack.position, Quaternion.identity);
                 bullet.GetComponent<ProjectileController>().damage = damageofUnit;
                 // Arc height 0.7, one jump, taking 0.7 seconds.
                 bullet.transform.DOJump(hit.collider.transform.position, 0.7f, 1, 0.7f).SetEase(Ease.Linear);
@@ -276,7 +276,7 @@ public class UnitController : MonoBehaviour
             if (hit.collider != null && e.ToString() == "attack")
             {
                 AudioController.Instance.SoundAttackWolf();
-                GameObject bullet = Instantiate(bulletWolf, attack.position, Quaternion.identity) as GameObject;
+                GameObject bullet = Instantiate(bulletWolf, attack.position, Quaternion.identity);
                 // Damage is applied here directly. The spawned object is given no damage value.
                 hit.collider.gameObject.GetComponent<EnemyController>().get_hitUnit(damageofUnit, 0);
                 bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 20);
@@ -288,7 +288,7 @@ public class UnitController : MonoBehaviour
             if (hit.collider != null && e.ToString() == "attack")
             {
                 AudioController.Instance.SoundAttackGun();
-                GameObject bullet = Instantiate(bulletBirdblack, PointAttack.position, Quaternion.identity) as GameObject;
+                GameObject bullet = Instantiate(bulletBirdblack, PointAttack.position, Quaternion.identity);
                 // posAttack is a shared field that each bird attack overwrites. It ends 0.1 short
                 // of the target, with a midpoint at the unit's own height.
                 posAttack[1] = hit.collider.gameObject.transform.position - new Vector3(0.1f, 0, 0);
@@ -302,7 +302,7 @@ public class UnitController : MonoBehaviour
             if (hit.collider != null && e.ToString() == "attack")
             {
                 AudioController.Instance.SoundAttackGun();
-                GameObject bullet = Instantiate(bulletBirdRed, PointAttack.position, Quaternion.identity) as GameObject;
+                GameObject bullet = Instantiate(bulletBirdRed, PointAttack.position, Quaternion.identity);
                 posAttack[1] = hit.collider.gameObject.transform.position - new Vector3(0.1f, 0, 0);
                 posAttack[0] = new Vector3((posAttack[1].x + this.transform.position.x) / 2, this.transform.position.y, 0);
                 bullet.transform.DOPath(posAttack, 6f, PathType.CatmullRom, PathMode.TopDown2D, 10).SetLookAt(0.01f).SetEase(Ease.Linear).SetSpeedBased();
@@ -314,7 +314,7 @@ public class UnitController : MonoBehaviour
             if (hit.collider != null && e.ToString() == "attack")
             {
                 AudioController.Instance.SoundAttackGun();
-                GameObject bullet = Instantiate(bulletBirdyellow, PointAttack.position, Quaternion.identity) as GameObject;
+                GameObject bullet = Instantiate(bulletBirdyellow, PointAttack.position, Quaternion.identity);
                 posAttack[1] = hit.collider.gameObject.transform.position - new Vector3(0.1f, 0, 0);
                 posAttack[0] = new Vector3((posAttack[1].x + this.transform.position.x) / 2, this.transform.position.y, 0);
                 bullet.transform.DOPath(posAttack, 6f, PathType.CatmullRom, PathMode.TopDown2D, 10).SetLookAt(0.01f).SetEase(Ease.Linear).SetSpeedBased();
@@ -346,18 +346,18 @@ public class UnitController : MonoBehaviour
     /// </summary>
     public void get_hitEnemy(int damage)
     {
-        if (damage - (int)armor* heso >= damage / (5*heso))
+        if (damage - armor* heso >= damage / (5*heso))
         {
-            healthDes = damage - (int)armor*heso;
+            healthDes = damage - armor*heso;
         }
         else healthDes = damage / (5*heso);
 
-        GameObject bd = Instantiate(blood, this.transform.position + new Vector3(0, 1, 0), Quaternion.identity) as GameObject;
+        GameObject bd = Instantiate(blood, this.transform.position + new Vector3(0, 1, 0), Quaternion.identity);
        bd.GetComponent<TextMeshBlood>().blood = -healthDes;
         healthMaxUnit -= healthDes;
         // The bar slides left by the fraction of full health lost. Example: losing 50 of 500 moves
         // it by 0.1. An x of 0 shows a full bar.
-        ClipHealthBar.ClipRect = new Rect(ClipHealthBar.ClipRect.x -(float)healthDes / currentHealth, 0f, 1f, 1f);
+        ClipHealthBar.ClipRect = new Rect(ClipHealthBar.ClipRect.x - healthDes / currentHealth, 0f, 1f, 1f);
        
         // The isDeath check makes the death bookkeeping run only once.
         if (healthMaxUnit <= 0 && !isDeath)
@@ -378,7 +378,7 @@ public class UnitController : MonoBehaviour
     public void Defense()
     {
         AudioController.Instance.SoundBuffShield();
-       GameObject shiel = Instantiate(shield, this.transform.position, Quaternion.identity) as GameObject;
+       GameObject shiel = Instantiate(shield, this.transform.position, Quaternion.identity);
         shiel.transform.parent = this.gameObject.transform;
         // heso stays 2 for 4 seconds in total (0.5 + 3.5 in EndDefense).
         heso = 2;
@@ -386,7 +386,7 @@ public class UnitController : MonoBehaviour
     }
     public void BuffHealth()
     {
-        GameObject effH = Instantiate(effHealth, this.transform.position- new Vector3(0, 0.2f, 0), Quaternion.identity) as GameObject;
+        GameObject effH = Instantiate(effHealth, this.transform.position- new Vector3(0, 0.2f, 0), Quaternion.identity);
         effH.transform.parent = this.gameObject.transform;
         Destroy(effH, 4.2f);
         StartCoroutine(BuffHealthMax());
@@ -402,10 +402,10 @@ public class UnitController : MonoBehaviour
             healthMaxUnit += damageBuff;
 
             AudioController.Instance.SoundBuffHealth();
-            GameObject bd = Instantiate(bloodAdd, this.transform.position + new Vector3(0, 1, 0), Quaternion.identity) as GameObject;
+            GameObject bd = Instantiate(bloodAdd, this.transform.position + new Vector3(0, 1, 0), Quaternion.identity);
             bd.GetComponent<TextMeshBlood>().blood = damageBuff;
             if( healthMaxUnit < currentHealth)
-            ClipHealthBar.ClipRect = new Rect(ClipHealthBar.ClipRect.x + (float)damageBuff / currentHealth , 0f, 1f, 1f);
+            ClipHealthBar.ClipRect = new Rect(ClipHealthBar.ClipRect.x + damageBuff / currentHealth , 0f, 1f, 1f);
             else { healthMaxUnit = currentHealth;
                 ClipHealthBar.ClipRect = new Rect(0f ,  0f, 1f, 1f);
             }
@@ -422,10 +422,10 @@ public class UnitController : MonoBehaviour
         AudioController.Instance.SoundBuffHealth();
         Instantiate(EffHealth, this.transform.position+new Vector3(0,0.25f,0), Quaternion.identity);
         healthMaxUnit += damageIncrease;
-            GameObject bd = Instantiate(bloodAdd, this.transform.position + new Vector3(0, 1, 0), Quaternion.identity) as GameObject;
+            GameObject bd = Instantiate(bloodAdd, this.transform.position + new Vector3(0, 1, 0), Quaternion.identity);
             bd.GetComponent<TextMeshBlood>().blood = damageIncrease;
             if (healthMaxUnit < currentHealth)
-                ClipHealthBar.ClipRect = new Rect(ClipHealthBar.ClipRect.x + (float)damageIncrease / currentHealth, 0f, 1f, 1f);
+                ClipHealthBar.ClipRect = new Rect(ClipHealthBar.ClipRect.x + damageIncrease / currentHealth, 0f, 1f, 1f);
             else
             {
                 healthMaxUnit = currentHealth;
@@ -441,7 +441,7 @@ public class UnitController : MonoBehaviour
         isIncrease = true;
         speed = currentSpeed * 1.5f;
         damageofUnit = currentDamage + damageIncrease;
-       GameObject bd= Instantiate(EffOFbullet4, this.transform.position, Quaternion.identity) as GameObject;
+       GameObject bd= Instantiate(EffOFbullet4, this.transform.position, Quaternion.identity);
             // The effect's lifetime matches the 4 second buff in EndBuffDamage.
             Destroy(bd, 4f);
             bd.transform.parent = this.transform;
@@ -458,7 +458,7 @@ public class UnitController : MonoBehaviour
     IEnumerator EndDefense()
     {
         yield return new WaitForSeconds(0.5f);
-      GameObject sh = Instantiate(shield1, this.transform.position + new Vector3(0, 1.3f, 0), Quaternion.identity) as GameObject;
+      GameObject sh = Instantiate(shield1, this.transform.position + new Vector3(0, 1.3f, 0), Quaternion.identity);
         sh.transform.parent = this.gameObject.transform;
         yield return new WaitForSeconds(3.5f);
         Destroy(sh);
