@@ -60,16 +60,16 @@ public class HeroSupportController : MonoBehaviour
 	private void Start()
 	{
 		skeletonHero = GetComponent<SkeletonAnimation>();
-		skeletonHero.state.Complete += new AnimationState.CompleteDelegate(AnimationComplete);
-		skeletonHero.state.Event += new AnimationState.EventDelegate(ActiveSkill);
-		mask = (int)((~(1 << LayerMask.NameToLayer("Unit") | 1 << LayerMask.NameToLayer("Platform") | 1 << LayerMask.NameToLayer("Tower") | 1 << LayerMask.NameToLayer("Bullet") | 1 << LayerMask.NameToLayer("UI") | 1 << LayerMask.NameToLayer("End") | 1 << LayerMask.NameToLayer("Coin"))));
+		skeletonHero.state.Complete += AnimationComplete;
+		skeletonHero.state.Event += ActiveSkill;
+		mask = ~(1 << LayerMask.NameToLayer("Unit") | 1 << LayerMask.NameToLayer("Platform") | 1 << LayerMask.NameToLayer("Tower") | 1 << LayerMask.NameToLayer("Bullet") | 1 << LayerMask.NameToLayer("UI") | 1 << LayerMask.NameToLayer("End") | 1 << LayerMask.NameToLayer("Coin"));
 		GetDataCharacter();
 	}
 
 	private void GetDataCharacter()
 	{
 		infoHero = DataController.GetHeroesBaseByLevelID(idDataHero, GameManager.levelUpgradeHeroesBase[GameManager.indexHeroesBase]);
-		distanceAttack = (float)infoHero.attackRange * 0.012f;
+		distanceAttack = infoHero.attackRange * 0.012f;
 		damageofhero = infoHero.attack;
 		attackInterval = infoHero.attackInterval;
 	}
@@ -184,9 +184,7 @@ public class HeroSupportController : MonoBehaviour
 				AudioController.Instance.SoundAttackBuff();
 				if (target != null)
 				{
-					Vector3 vector = target.transform.position - base.transform.position;
-					Quaternion rotation = Quaternion.LookRotation(vector);
-					arr4 = (GameObject)Object.Instantiate(Bow, attack.position, rotation);
+					arr4 = Object.Instantiate(Bow, attack.position, Quaternion.LookRotation(target.transform.position - base.transform.position));
 					arr4.GetComponent<BulletSupport>()._target = target;
 					Object.Destroy(arr4, 0.5f);
 					posA = target.transform.position + new Vector3(0f, 0.2f, 0f);
@@ -200,7 +198,7 @@ public class HeroSupportController : MonoBehaviour
 			case 1:
 				if (GameManager.AllEnemy.Count == 0) break;
 				AudioController.Instance.SoundAttackBow();
-				GameObject gameObject = (GameObject)Object.Instantiate(Bow, attack.position, Quaternion.identity);
+				GameObject arr1 = Object.Instantiate(Bow, attack.position, Quaternion.identity);
 				posAttack1[1] = GameManager.AllEnemy[0].transform.position - new Vector3(0.1f, 0f, 0f);
 				posdistance = Vector3.Distance(posAttack1[1], base.transform.position);
 				if (posdistance > 5f)
@@ -216,12 +214,12 @@ public class HeroSupportController : MonoBehaviour
 					_Dis = 0.3f;
 				}
 				posAttack1[0] = new Vector3((posAttack1[1].x + base.transform.position.x) / 2f, base.transform.position.y + _Dis, 0f);
-				gameObject.transform.DOPath(posAttack1, 8f, PathType.CatmullRom, PathMode.TopDown2D).SetSpeedBased(true).SetEase(Ease.Linear)
+				arr1.transform.DOPath(posAttack1, 8f, PathType.CatmullRom, PathMode.TopDown2D).SetSpeedBased(true).SetEase(Ease.Linear)
 					.SetLookAt(0.01f);
-				gameObject.GetComponent<ProjectileController>().damage = damageofhero;
+				arr1.GetComponent<ProjectileController>().damage = damageofhero;
 				if (GameManager.AllEnemy.Count > 1)
 				{
-					GameObject gameObject2 = (GameObject)Object.Instantiate(Bow, attack.position, Quaternion.identity);
+					GameObject arr2 = Object.Instantiate(Bow, attack.position, Quaternion.identity);
 					posAttack2[1] = GameManager.AllEnemy[1].transform.position + new Vector3(0.1f, 0f, 0f);
 					posdistance1 = Vector3.Distance(posAttack2[1], base.transform.position);
 					if (posdistance1 > 5f)
@@ -237,13 +235,13 @@ public class HeroSupportController : MonoBehaviour
 						_Dis1 = 0.3f;
 					}
 					posAttack2[0] = new Vector3((posAttack2[1].x + base.transform.position.x) / 2f, base.transform.position.y + _Dis1, 0f);
-					gameObject2.transform.DOPath(posAttack2, 8f, PathType.CatmullRom, PathMode.TopDown2D).SetSpeedBased(true).SetEase(Ease.Linear)
+					arr2.transform.DOPath(posAttack2, 8f, PathType.CatmullRom, PathMode.TopDown2D).SetSpeedBased(true).SetEase(Ease.Linear)
 						.SetLookAt(0.01f);
-					gameObject2.GetComponent<ProjectileController>().damage = damageofhero;
+					arr2.GetComponent<ProjectileController>().damage = damageofhero;
 				}
 				if (GameManager.AllEnemy.Count > 2)
 				{
-					GameObject gameObject3 = (GameObject)Object.Instantiate(Bow, attack.position, Quaternion.identity);
+					GameObject arr3 = Object.Instantiate(Bow, attack.position, Quaternion.identity);
 					posAttack3[1] = GameManager.AllEnemy[2].transform.position + new Vector3(0.2f, 0f, 0f);
 					posdistance2 = Vector3.Distance(posAttack3[1], base.transform.position);
 					if (posdistance2 > 5f)
@@ -259,16 +257,16 @@ public class HeroSupportController : MonoBehaviour
 						_Dis2 = 0.3f;
 					}
 					posAttack3[0] = new Vector3((posAttack3[1].x + base.transform.position.x) / 2f, base.transform.position.y + _Dis2, 0f);
-					gameObject3.transform.DOPath(posAttack3, 8f, PathType.CatmullRom, PathMode.TopDown2D).SetSpeedBased(true).SetEase(Ease.Linear)
+					arr3.transform.DOPath(posAttack3, 8f, PathType.CatmullRom, PathMode.TopDown2D).SetSpeedBased(true).SetEase(Ease.Linear)
 						.SetLookAt(0.01f);
-					gameObject3.GetComponent<ProjectileController>().damage = damageofhero;
+					arr3.GetComponent<ProjectileController>().damage = damageofhero;
 				}
 				break;
 			case 2:
 				AudioController.Instance.SoundAttackBuff();
 				if (target != null)
 				{
-					arr4 = (GameObject)Object.Instantiate(Bow, attack.position, Quaternion.identity);
+					arr4 = Object.Instantiate(Bow, attack.position, Quaternion.identity);
 					arr4.GetComponent<BulletSupport>()._target = target;
 					Object.Destroy(arr4, 0.5f);
 					posA = target.transform.position;
