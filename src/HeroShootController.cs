@@ -192,7 +192,7 @@ public class HeroShootController : MonoBehaviour
                 case 0: //Archer
                     if (hit.collider == null) break;
                     AudioController.Instance.SoundAttackBow();
-                    GameObject arr = Instantiate(Bow, attack.position, Quaternion.identity) as GameObject;
+                    GameObject arr = Instantiate(Bow, attack.position, Quaternion.identity);
                     posAttack[1] = hit.collider.gameObject.transform.position - new Vector3(0.1f, 0, 0);
                     posdistance = Vector3.Distance(posAttack[1], transform.position);
                     if (posdistance > 5)
@@ -214,7 +214,7 @@ public class HeroShootController : MonoBehaviour
                 case 1: //Archer2
                     if (GameManager.AllEnemy.Count == 0) break;
                     AudioController.Instance.SoundAttackBow();
-                    GameObject arr1 = Instantiate(Bow, attack.position, Quaternion.identity) as GameObject;
+                    GameObject arr1 = Instantiate(Bow, attack.position, Quaternion.identity);
                     posAttack1[1] = GameManager.AllEnemy[0].transform.position - new Vector3(0.1f, 0, 0);
                     posdistance = Vector3.Distance(posAttack1[1], transform.position);
                     if (posdistance > 5)
@@ -234,7 +234,7 @@ public class HeroShootController : MonoBehaviour
                     arr1.GetComponent<ProjectileController>().damage = damageofhero;
                     if (GameManager.AllEnemy.Count > 1)
                     {
-                        GameObject arr2 = Instantiate(Bow, attack.position, Quaternion.identity) as GameObject;
+                        GameObject arr2 = Instantiate(Bow, attack.position, Quaternion.identity);
                         posAttack2[1] = GameManager.AllEnemy[1].transform.position + new Vector3(0.1f, 0, 0);
                         posdistance1 = Vector3.Distance(posAttack2[1], transform.position);
                         if (posdistance1 > 5)
@@ -255,7 +255,7 @@ public class HeroShootController : MonoBehaviour
                     }
                     if (GameManager.AllEnemy.Count > 2)
                     {
-                        GameObject arr3 = Instantiate(Bow, attack.position, Quaternion.identity) as GameObject;
+                        GameObject arr3 = Instantiate(Bow, attack.position, Quaternion.identity);
                         posAttack3[1] = GameManager.AllEnemy[2].transform.position + new Vector3(0.2f, 0, 0);
                         posdistance2 = Vector3.Distance(posAttack3[1], transform.position);
                         if (posdistance2 > 5)
@@ -279,7 +279,7 @@ public class HeroShootController : MonoBehaviour
                     AudioController.Instance.SoundAttackBuff();
                     if (target != null)
                     {
-                        arr4 = Instantiate(Bow, attack.position, Quaternion.identity) as GameObject;
+                        arr4 = Instantiate(Bow, attack.position, Quaternion.identity);
                         Destroy(arr4, 0.5f);
                         arr4.GetComponent<BulletSupport>()._target = target;
                         posA = target.transform.position;
@@ -294,7 +294,7 @@ public class HeroShootController : MonoBehaviour
                     AudioController.Instance.SoundAttackBuff();
                     if (target != null)
                     {
-                        arr4 = Instantiate(Bow, attack.position, Quaternion.identity) as GameObject;
+                        arr4 = Instantiate(Bow, attack.position, Quaternion.identity);
                         Destroy(arr4, 0.5f);
                         arr4.GetComponent<BulletSupport>()._target = target;
                         posA = target.transform.position + new Vector3(0, 0.2f, 0);
@@ -311,7 +311,7 @@ public class HeroShootController : MonoBehaviour
                     var dir = hit.collider.gameObject.transform.position - transform.position;
                     var angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg - 90;
                     var directionShake1 = Quaternion.AngleAxis(angle, Vector3.forward) * new Vector3(0f, 1f, 1f);
-                    GameObject arr6 = Instantiate(Bow, attack.position, Quaternion.AngleAxis(angle, Vector3.forward)) as GameObject;
+                    GameObject arr6 = Instantiate(Bow, attack.position, Quaternion.AngleAxis(angle, Vector3.forward));
                     arr6.GetComponent<Rigidbody2D>().AddForce(directionShake1 * 500);
                     arr6.GetComponent<ProjectileController>().damage = damageofhero;
                     break;
@@ -321,7 +321,7 @@ public class HeroShootController : MonoBehaviour
                     var dir2 = hit.collider.gameObject.transform.position - transform.position;
                     var angle2 = Mathf.Atan2(dir2.y, dir2.x) * Mathf.Rad2Deg - 90;
                     var directionShake2 = Quaternion.AngleAxis(angle2, Vector3.forward) * new Vector3(0f, 1f, 1f);
-                    GameObject arr7 = Instantiate(Bow, attack.position, Quaternion.AngleAxis(angle2, Vector3.forward)) as GameObject;
+                    GameObject arr7 = Instantiate(Bow, attack.position, Quaternion.AngleAxis(angle2, Vector3.forward));
                     arr7.GetComponent<Rigidbody2D>().AddForce(directionShake2 * 500);
                     arr7.GetComponent<ProjectileController>().damage = damageofhero;
                     break;

@@ -48,7 +48,7 @@ public class MissionFrame : MonoBehaviour
             labelBonus.text = "X " + textLabelBonus[GameManager.Mission[typeMission]].ToString();
             labelMaxClip.text = textLabelMaxClip[GameManager.Mission[typeMission]].ToString();
             labelNumberClip.text = GameManager.NumberMission[typeMission].ToString();
-            Clip.fillAmount = (float)GameManager.NumberMission[typeMission] / (float)textLabelMaxClip[GameManager.Mission[typeMission]];
+            Clip.fillAmount = (float)GameManager.NumberMission[typeMission] / textLabelMaxClip[GameManager.Mission[typeMission]];
         }
         else
         {

@@ -58,7 +58,7 @@ public class SelectCharacterController : MonoBehaviour {
     public void OnclickIconUse(int typeIcon) // remove and add đến tương ứng
     {
         AudioController.Instance.SoundButtonAllGame();
-        abc = (GameObject)Instantiate(iconDotween[typeIcon], iconUse[typeIcon].transform.position, Quaternion.identity);
+        abc = Instantiate(iconDotween[typeIcon], iconUse[typeIcon].transform.position, Quaternion.identity);
         if (typeIcon >= 0 && typeIcon < 5)      //hero
         {
             abc.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIconHero);
@@ -122,7 +122,7 @@ public class SelectCharacterController : MonoBehaviour {
     public void OnclickIconNotUse(int typeIcon)
     {
         AudioController.Instance.SoundButtonAllGame();
-        abc1 = (GameObject)Instantiate(iconDotween[typeIcon], iconNotUse[typeIcon].transform.position, Quaternion.identity);
+        abc1 = Instantiate(iconDotween[typeIcon], iconNotUse[typeIcon].transform.position, Quaternion.identity);
         if (typeIcon >= 0 && typeIcon < 5)      //hero
         {
             if (GameManager.UnitSelect[0] == -1)

@@ -40,7 +40,7 @@ public class SkillCardController : MonoBehaviour
 		if (GameManager.levelUpgradeUnit[3] > 0)
 		{
 			listheroes = DataController.GetHeroesByLevelID(3004, GameManager.levelUpgradeUnit[3]);
-			damageLight = (int)((float)listheroes.attack * tang[GameManager.levelStarsUnit[3]]) * 3 / 2 + 1200;
+			damageLight = (int)(listheroes.attack * tang[GameManager.levelStarsUnit[3]]) * 3 / 2 + 1200;
 		}
 		GamePlay = GameObject.FindGameObjectWithTag("Scripts");
 		InstanceUnit = GamePlay.GetComponent<GamePlayController>().PointInstanceUnit;
@@ -103,7 +103,7 @@ public class SkillCardController : MonoBehaviour
 	{
 		for (int i = 0; i < 5; i++)
 		{
-			GameObject go = (GameObject)Instantiate(skill1, new Vector3((float)(-8 + 2 * i), 4.5f, 0f), Quaternion.identity);
+			GameObject go = Instantiate(skill1, new Vector3(-8 + 2 * i, 4.5f, 0f), Quaternion.identity);
 			go.GetComponent<Rigidbody2D>().AddForce(new Vector2(0.5f, -0.55f) * 800f);
 			yield return new WaitForSeconds(0.01f);
 		}
@@ -128,7 +128,7 @@ public class SkillCardController : MonoBehaviour
 	private void RunClip()
 	{
 		count++;
-		if ((float)count <= countDown * 100f)
+		if (count <= countDown * 100f)
 		{
 			Invoke("RunClip", 0.01f);
 			clipBlack.ClipRect = new Rect(0f, clipBlack.ClipRect.y - 0.01f / countDown, 1f, 1f);
@@ -145,7 +145,7 @@ public class SkillCardController : MonoBehaviour
 
 	private void InstanceTornado()
 	{
-		GameObject go = (GameObject)Instantiate(tornado, InstanceUnit.position, Quaternion.identity);
+		GameObject go = Instantiate(tornado, InstanceUnit.position, Quaternion.identity);
 		go.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 400f);
 		AudioController.Instance.SoundAttackIceStorm();
 	}
@@ -155,7 +155,7 @@ public class SkillCardController : MonoBehaviour
 		for (int i = 0; i < 10; i++)
 		{
 			AudioController.Instance.SoundAttackThunder();
-			GameObject Li = (GameObject)Instantiate(thunder, InstanceUnit.position + new Vector3((float)(1 * i), 0f, 0f), Quaternion.identity);
+			GameObject Li = Instantiate(thunder, InstanceUnit.position + new Vector3(i, 0f, 0f), Quaternion.identity);
 			Li.GetComponent<ProjectileController>().damage = damageLight;
 			yield return new WaitForSeconds(0.2f);
 		}

@@ -69,12 +69,12 @@ public class UnitCardController : MonoBehaviour {
 			if (typeOfCard < 5) {
 				GameManager.checkHeroSoldier [typeOfCard] = 1;
 				GameManager.energy -= coinCost;
-				GameObject Unit1 = (GameObject)Instantiate (Unit, InstanceUnit.position, Quaternion.identity);
+				GameObject Unit1 = Instantiate (Unit, InstanceUnit.position, Quaternion.identity);
 				GameManager.AllUnit.Add (Unit1);
 			}else if(GameManager.numberSoldier <7){
 				GameManager.numberSoldier++;
 				GameManager.energy -= coinCost;
-				GameObject Unit1 = (GameObject)Instantiate (Unit, InstanceUnit.position, Quaternion.identity);
+				GameObject Unit1 = Instantiate (Unit, InstanceUnit.position, Quaternion.identity);
 				GameManager.AllUnit.Add (Unit1);
 			}
 			if (listAllies.Count>0 && GameManager.numberSoldier < 7) {
