@@ -196,7 +196,7 @@ public class EnemyController : MonoBehaviour
 
                     Vector3 dir = new Vector3(hit.collider.gameObject.transform.position.x - 0.2f, hit.collider.gameObject.transform.position.y + 0.2f, hit.collider.gameObject.transform.position.z) - transform.position;
 
-                    float atanInDegrees = Mathf.Atan2(dir.y, dir.x) * 57.29578f - 90f;
+                    float atanInDegrees = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg - 90f;
                     Vector3 vectorAngleRotation = Quaternion.AngleAxis(atanInDegrees, Vector3.forward) * new Vector3(0f, 1f, 1f);
 
                     bullet1.GetComponent<Rigidbody2D>().AddForce(vectorAngleRotation * 300f);

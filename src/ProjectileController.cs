@@ -150,7 +150,7 @@ public class ProjectileController : MonoBehaviour
 		}
 		else
 		{
-			if (!(target.gameObject.tag == "Unit"))
+			if (target.gameObject.tag != "Unit")
 			{
 				return;
 			}
