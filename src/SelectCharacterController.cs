@@ -10,8 +10,8 @@ public class SelectCharacterController : MonoBehaviour {
     public GameObject[] bg_select;
     public Transform[] posDelete;   // 0 va 1 la 2 hero chọn khi bắt đầu
 
-    private GameObject abc;
-    private GameObject abc1;
+    private GameObject iconToNotUse;
+    private GameObject iconToUse;
 
     public GameObject SystemHeroSupport;
 
@@ -58,10 +58,10 @@ public class SelectCharacterController : MonoBehaviour {
     public void OnclickIconUse(int typeIcon) // remove and add đến tương ứng
     {
         AudioController.Instance.SoundButtonAllGame();
-        abc = Instantiate(iconDotween[typeIcon], iconUse[typeIcon].transform.position, Quaternion.identity);
+        iconToNotUse = Instantiate(iconDotween[typeIcon], iconUse[typeIcon].transform.position, Quaternion.identity);
         if (typeIcon >= 0 && typeIcon < 5)      //hero
         {
-            abc.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIconHero);
+            iconToNotUse.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIconHero);
             for (int i = 0; i < 2; i++)     // vi tri 0,1
             {
                 if (GameManager.UnitSelect[i] == typeIcon)
@@ -74,7 +74,7 @@ public class SelectCharacterController : MonoBehaviour {
         }
         else if (typeIcon >= 5 && typeIcon < 9)      ///skill
         {
-            abc.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIcon1);
+            iconToNotUse.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIcon1);
             GameManager.UnitSelect[2] = -1;
             for (int i = 5; i < 9; i++)     
             {
@@ -83,7 +83,7 @@ public class SelectCharacterController : MonoBehaviour {
         }
         else if (typeIcon >= 9 && typeIcon < 13)      ///skill
         {
-            abc.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIcon2);
+            iconToNotUse.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIcon2);
             GameManager.UnitSelect[3] = -1;
             for (int i = 9; i < 13; i++)
             {
@@ -92,7 +92,7 @@ public class SelectCharacterController : MonoBehaviour {
         }
         else if (typeIcon >= 13 && typeIcon < 17)      /// item1
         {
-            abc.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIcon3);
+            iconToNotUse.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIcon3);
             GameManager.UnitSelect[4] = -1;
             for (int i = 13; i < 17; i++)
             {
@@ -101,7 +101,7 @@ public class SelectCharacterController : MonoBehaviour {
         }
         else if (typeIcon >= 17 && typeIcon < 21)      /// item2
         {
-            abc.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIcon4);
+            iconToNotUse.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIcon4);
             GameManager.UnitSelect[5] = -1;
             for (int i = 17; i < 21; i++)
             {
@@ -110,7 +110,7 @@ public class SelectCharacterController : MonoBehaviour {
         }
         else if (typeIcon >= 21 && typeIcon < 25)      /// item3
         {
-            abc.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIcon5);
+            iconToNotUse.transform.DOMove(posIconNotUse[typeIcon].position, 0.5f).SetEase(Ease.Linear).OnComplete(ShowIcon5);
             GameManager.UnitSelect[6] = -1;
             for (int i = 21; i < 25; i++)
             {
@@ -122,17 +122,17 @@ public class SelectCharacterController : MonoBehaviour {
     public void OnclickIconNotUse(int typeIcon)
     {
         AudioController.Instance.SoundButtonAllGame();
-        abc1 = Instantiate(iconDotween[typeIcon], iconNotUse[typeIcon].transform.position, Quaternion.identity);
+        iconToUse = Instantiate(iconDotween[typeIcon], iconNotUse[typeIcon].transform.position, Quaternion.identity);
         if (typeIcon >= 0 && typeIcon < 5)      //hero
         {
             if (GameManager.UnitSelect[0] == -1)
             {
-                abc1.transform.DOMove(posDelete[0].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIconHero);
+                iconToUse.transform.DOMove(posDelete[0].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIconHero);
                 GameManager.UnitSelect[0] = typeIcon;
             }
             else if (GameManager.UnitSelect[0] != -1)
             {
-                abc1.transform.DOMove(posDelete[1].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIconHero);
+                iconToUse.transform.DOMove(posDelete[1].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIconHero);
                 GameManager.UnitSelect[1] = typeIcon;
             }
             for (int i = 0; i < 5; i++)
@@ -149,7 +149,7 @@ public class SelectCharacterController : MonoBehaviour {
         }
         else if (typeIcon >= 5 && typeIcon < 9)      ///skill
         {
-            abc1.transform.DOMove(posDelete[2].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIcon1);
+            iconToUse.transform.DOMove(posDelete[2].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIcon1);
             GameManager.UnitSelect[2] = typeIcon;
             for (int i = 5; i < 9; i++)
             {
@@ -165,7 +165,7 @@ public class SelectCharacterController : MonoBehaviour {
         }
         else if (typeIcon >= 9 && typeIcon < 13)      ///skill
         {
-            abc1.transform.DOMove(posDelete[3].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIcon2);
+            iconToUse.transform.DOMove(posDelete[3].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIcon2);
             GameManager.UnitSelect[3] = typeIcon;
             for (int i = 9; i < 13; i++)
             {
@@ -181,7 +181,7 @@ public class SelectCharacterController : MonoBehaviour {
         }
         else if (typeIcon >= 13 && typeIcon < 17)      /// item1
         {
-            abc1.transform.DOMove(posDelete[4].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIcon3);
+            iconToUse.transform.DOMove(posDelete[4].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIcon3);
             GameManager.UnitSelect[4] = typeIcon;
             for (int i = 13; i < 17; i++)
             {
@@ -197,7 +197,7 @@ public class SelectCharacterController : MonoBehaviour {
         }
         else if (typeIcon >= 17 && typeIcon < 21)      /// item2
         {
-            abc1.transform.DOMove(posDelete[5].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIcon4);
+            iconToUse.transform.DOMove(posDelete[5].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIcon4);
             GameManager.UnitSelect[5] = typeIcon;
             for (int i = 17; i < 21; i++)
             {
@@ -213,7 +213,7 @@ public class SelectCharacterController : MonoBehaviour {
         }
         else if (typeIcon >= 21 && typeIcon < 25)      /// item3
         {
-            abc1.transform.DOMove(posDelete[6].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIcon5);
+            iconToUse.transform.DOMove(posDelete[6].position, 0.5f).SetEase(Ease.Linear).OnComplete(DeleteIcon5);
             GameManager.UnitSelect[6] = typeIcon;
             for (int i = 21; i < 25; i++)
             {

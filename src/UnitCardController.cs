@@ -12,7 +12,7 @@ public class UnitCardController : MonoBehaviour {
 	private Transform InstanceUnit;
 	public tk2dTextMesh texhMeshNumberEnergy;
 	private characters listcharacters;
-	private heroes listheroesbase;
+	private heroes listheroes;
 	private int coinCost;
 	private int randomAllies;
 
@@ -26,8 +26,8 @@ public class UnitCardController : MonoBehaviour {
 			texhMeshNumberEnergy.text = coinCost.ToString ();
 			texhMeshNumberEnergy.Commit ();
 		} else {
-			listheroesbase = DataController.GetHeroesByLevelID (idData, GameManager.levelUpgradeUnit [typeOfCard]);
-			coinCost = listheroesbase.coinCost;
+			listheroes = DataController.GetHeroesByLevelID (idData, GameManager.levelUpgradeUnit [typeOfCard]);
+			coinCost = listheroes.coinCost;
 			texhMeshNumberEnergy.text = coinCost.ToString ();
 			texhMeshNumberEnergy.Commit ();
 		}
